@@ -997,10 +997,9 @@ new SF("S7_19201080_23976_60M.sfd", (455809024)),
 						{
 							// Each bgm record uses the current offset with size 30000.
 							SF.KariWrite_Load(tw, "eigox3", "bgm.adx", total, 30000);
-							// The offset advances by 3000, not by the 30000 just logged. After k
-							// bgm loads the offset is 3000*k: the first three records start at 0,
-							// 3000 and 6000, so the logged ranges overlap.
-							total+=3000;
+							// The offset advances by the 30000 just logged, so each bgm load starts
+							// where the one before it ended: 0, 30000, 60000, ...
+							total+=30000;
 						}
 					}
 				}
