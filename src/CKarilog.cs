@@ -1061,8 +1061,7 @@ new SF("S7_19201080_23976_60M.sfd", (455809024)),
             // FileMode.Create truncates an existing file or makes a new one, so each call replaces
             // the previous log. The StreamWriter takes over the stream and closes it when it is
             // closed or disposed.
-            Stream stream = File.Open(filename, FileMode.Create);
-            using (StreamWriter tw = new StreamWriter(stream))
+            using (StreamWriter tw = new StreamWriter(File.Open(filename, FileMode.Create)))
             {
                 // The text goes through the StreamWriter's buffer. Close flushes it, and the using
                 // block disposes the writer afterwards, which does nothing once it is closed.
