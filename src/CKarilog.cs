@@ -1027,16 +1027,16 @@ new SF("S7_19201080_23976_60M.sfd", (455809024)),
 				// under both labels or several times.
 				for (int j = 0; j < 33; j++)
 				{
-					int a2 = r.Next(m_table.Length);
+					int a = r.Next(m_table.Length);
 					// An even coin toss picks the label. Both branches log the whole file, so only
 					// the label differs between groups.
 					if (r.Next(2) == 0)
 					{
-						m_table[a2].Karilog(tw, "Hanagumi",SF.Part.All);
+						m_table[a].Karilog(tw, "Hanagumi",SF.Part.All);
 					}
 					else
 					{
-						m_table[a2].Karilog(tw, "Tsukigumi",SF.Part.All);
+						m_table[a].Karilog(tw, "Tsukigumi",SF.Part.All);
 					}
 				}
 			}
