@@ -944,8 +944,8 @@ new SF("S7_19201080_23976_60M.sfd", (455809024)),
 			tw.Write("......boot!\n");
 			tw.Write("eikou -> C:rahmen\\tsukemen\\bin\\Release\\ikemen.exe\n");
 			tw.Write("\n");
-			// The date comes from DateTime.Now, so two runs never give byte-identical headers even
-			// with the same option.
+			// The date comes from DateTime.Now as a short date, so the header changes from day to
+			// day even with the same option.
 			tw.Write("#CRIFS,H,{0:d},XXXXXX Ver.7.69 Build:Jun  4 2008 19:23:39\n",DateTime.Now.ToShortDateString());
 			// Unseeded Random, so the picks differ from run to run. Pass a fixed seed here if a
 			// repeatable log is wanted.
